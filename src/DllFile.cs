@@ -269,7 +269,7 @@ namespace DllFile
         /// <summary>
         /// Builds a table from lines of the form "key rest". Only keys of 2 or 3 characters are
         /// kept, and the value is everything after the first space as one string. Lines without a
-        /// space are skipped.
+        /// space are skipped, and a key that appears again keeps its last value.
         /// </summary>
         public static Hashtable loadWordVector(string fileName)
         {
@@ -289,31 +289,33 @@ namespace DllFile
                         done = true;
                         return dict;
                     }
-                    StreamReader sr2 = new StreamReader(fileName);
-                    while (sr2.Peek() >= 0)
+                    using (StreamReader sr2 = new StreamReader(fileName))
                     {
-                        count++;
-                        if (count % 10000 == 0)
+                        while (sr2.Peek() >= 0)
                         {
-                            System.Console.Write(count / 10000 + " ");
-                        }
-                        String line = sr2.ReadLine();
-                        if (line != null && line != "")
-                        {
-
-                            int cut1 = line.IndexOf(" ");
-                            if (cut1 < 0)
-                                continue;
-                            string key = line.Substring(0, cut1);
-                            if (key.Length >= 2 && key.Length <= 3)
+                            count++;
+                            if (count % 10000 == 0)
                             {
-                                String vals = line.Substring(cut1 + 1);
-                                dict.Add(key, vals);
+                                System.Console.Write(count / 10000 + " ");
                             }
-                        }
+                            String line = sr2.ReadLine();
+                            if (line != null && line != "")
+                            {
 
+                                int cut1 = line.IndexOf(" ");
+                                if (cut1 < 0)
+                                    continue;
+                                string key = line.Substring(0, cut1);
+                                if (key.Length >= 2 && key.Length <= 3)
+                                {
+                                    String vals = line.Substring(cut1 + 1);
+                                    dict[key] = vals;
+                                }
+                            }
+
+                        }
+                        sr2.Close();
                     }
-                    sr2.Close();
                     done = true;
                 }
                 catch (Exception ex)
@@ -334,12 +336,14 @@ namespace DllFile
         }
         /// <summary>
         /// Same as the single-argument overload, but the text is decoded with the named encoding
-        /// and a failed attempt is retried at once, without a pause.
+        /// and a failed attempt is retried at once, without a pause. An unknown encoding name throws
+        /// ArgumentException before any attempt.
         /// </summary>
         public static List<String> loadFileInfo(string fileName, string encodeName)
         {
             bool done = false;
             List<string> dict = new List<string>();
+            System.Text.Encoding encode = System.Text.Encoding.GetEncoding(encodeName);
             while (!done)
             {
                 try
@@ -350,18 +354,19 @@ namespace DllFile
                         done = true;
                         return dict;
                     }
-                    System.Text.Encoding encode = System.Text.Encoding.GetEncoding(encodeName);
-                    StreamReader sr2 = new StreamReader(fileName, encode);
-                    while (sr2.Peek() >= 0)
+                    using (StreamReader sr2 = new StreamReader(fileName, encode))
                     {
-                        String line = sr2.ReadLine();
-                        if (line != null && line != "")
+                        while (sr2.Peek() >= 0)
                         {
-                            dict.Add(line);
-                        }
+                            String line = sr2.ReadLine();
+                            if (line != null && line != "")
+                            {
+                                dict.Add(line);
+                            }
 
+                        }
+                        sr2.Close();
                     }
-                    sr2.Close();
                     done = true;
                 }
                 catch (Exception ex)
@@ -391,19 +396,21 @@ namespace DllFile
                         done = true;
                         return dict;
                     }
-                    StreamReader sr2 = new StreamReader(fileName);
-                    while (sr2.Peek() >= 0)
+                    using (StreamReader sr2 = new StreamReader(fileName))
                     {
-                        String line = sr2.ReadLine();
-                        // Blank lines are dropped, so indexes into the result count only non-empty
-                        // lines.
-                        if (line != null && line != "")
+                        while (sr2.Peek() >= 0)
                         {
-                            dict.Add(line);
-                        }
+                            String line = sr2.ReadLine();
+                            // Blank lines are dropped, so indexes into the result count only non-empty
+                            // lines.
+                            if (line != null && line != "")
+                            {
+                                dict.Add(line);
+                            }
 
+                        }
+                        sr2.Close();
                     }
-                    sr2.Close();
                     done = true;
                 }
                 catch (Exception ex)

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using DllBasicStruct;
 using Xunit;
@@ -160,6 +161,9 @@ namespace DllFile.Tests
             Assert.Equal("one" + NL + "two" + NL, DllFile.loadTextWithRowSplit(plain));
             Assert.Equal(new[] { "中文", "文件" }, DllFile.loadFileInfo(chinese, "gb2312"));
             Assert.Equal("中文\r\n文件\r\n", DllFile.loadTextWithRowSplit(chinese, "gb2312"));
+            // An unknown encoding name throws instead of retrying for ever.
+            Task<List<string>> unknown = Task.Run(() => DllFile.loadFileInfo(plain, "no-such-encoding"));
+            Assert.IsAssignableFrom<ArgumentException>(Assert.Throws<AggregateException>(() => unknown.Wait(5000)).InnerException);
         }
 
         // Job 8
@@ -173,13 +177,16 @@ namespace DllFile.Tests
         [Fact]
         public void LoadWordVectorKeepsKeysOfTwoOrThreeCharacters()
         {
-            string fileName = Write("vec.txt", "ab 0.1 0.2\nxyz 0.3\n\nnospace\nq 1\nlong 2\n");
+            string fileName = Write("vec.txt", "ab 0.1 0.2\nxyz 0.3\n\nnospace\nq 1\nlong 2\nxyz 0.4\n");
 
-            Hashtable table = DllFile.loadWordVector(fileName);
+            // A repeated key must not make the read start again for ever.
+            Task<Hashtable> read = Task.Run(() => DllFile.loadWordVector(fileName));
+            Assert.True(read.Wait(5000));
+            Hashtable table = read.Result;
 
             Assert.Equal(2, table.Count);
             Assert.Equal("0.1 0.2", table["ab"]);
-            Assert.Equal("0.3", table["xyz"]);
+            Assert.Equal("0.4", table["xyz"]);
             Assert.Empty(DllFile.loadWordVector(dir + "missing.txt"));
         }
 
