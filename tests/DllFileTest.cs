@@ -40,7 +40,6 @@ namespace DllFile.Tests
             return paths.Select(Path.GetFileName).OrderBy(n => n).ToArray();
         }
 
-        // Job 1
         [Fact]
         public void CopyToAnotherFileCopiesIntoTempUnderStartupPathWithAFreshName()
         {
@@ -60,7 +59,6 @@ namespace DllFile.Tests
             }
         }
 
-        // Job 2
         [Fact]
         public void CopyMoveRenameDeleteAndExists()
         {
@@ -79,7 +77,6 @@ namespace DllFile.Tests
             Assert.Equal("A", File.ReadAllText(dir + "e.txt"));
         }
 
-        // Job 3
         [Fact]
         public void MkDirAndListFilesAndSubfolders()
         {
@@ -94,7 +91,6 @@ namespace DllFile.Tests
             Assert.Equal(new[] { "sub1", "sub2" }, Names(DllFile.getSubDir(dir)));
         }
 
-        // Job 4
         [Fact]
         public void CopyDirAndMoveDir()
         {
@@ -115,7 +111,6 @@ namespace DllFile.Tests
             Assert.Equal("B", File.ReadAllText(dir + "move/b.txt"));
         }
 
-        // Job 5
         [Fact]
         public void DeleteFilesByPatternAndByAge()
         {
@@ -133,7 +128,6 @@ namespace DllFile.Tests
             Assert.Equal(new[] { "young.txt" }, Names(Directory.GetFiles(dir)));
         }
 
-        // Job 6
         [Fact]
         public void FileFacts()
         {
@@ -148,7 +142,6 @@ namespace DllFile.Tests
             Assert.Equal("big.txt", DllFile.getNoPathFileName(big));
         }
 
-        // Job 7
         [Fact]
         public void ReadNonEmptyLinesInDefaultAndNamedEncoding()
         {
@@ -166,14 +159,12 @@ namespace DllFile.Tests
             Assert.IsAssignableFrom<ArgumentException>(Assert.Throws<AggregateException>(() => unknown.Wait(5000)).InnerException);
         }
 
-        // Job 8
         [Fact]
         public void LoadIntParaJoinsTheLinesIntoOneNumber()
         {
             Assert.Equal(1234, DllFile.loadIntPara(Write("para.txt", "12\n\n34\n")));
         }
 
-        // Job 9
         [Fact]
         public void LoadWordVectorKeepsKeysOfTwoOrThreeCharacters()
         {
@@ -190,7 +181,6 @@ namespace DllFile.Tests
             Assert.Empty(DllFile.loadWordVector(dir + "missing.txt"));
         }
 
-        // Job 10
         [Fact]
         public void WriteText()
         {
@@ -211,7 +201,6 @@ namespace DllFile.Tests
             Assert.Equal("i j", File.ReadAllText(dir + "withoutln.txt"));
         }
 
-        // Job 11
         [Fact]
         public void WriteRectanglesAndLinesOneARow()
         {
@@ -235,7 +224,6 @@ namespace DllFile.Tests
             Assert.Equal(new[] { "{X=1,Y=2},{X=3,Y=4}", "{X=-5,Y=0},{X=6,Y=70}" }, File.ReadAllLines(dir + "lines.txt"));
         }
 
-        // Job 12
         [Fact]
         public void AppendAndEditLines()
         {
@@ -249,7 +237,6 @@ namespace DllFile.Tests
             Assert.Equal("a" + NL + "B" + NL + "c" + NL, File.ReadAllText(fileName));
         }
 
-        // Job 13
         [Fact]
         public void WriteAndReadBytes()
         {
