@@ -231,24 +231,24 @@ namespace DllFile
         }
         public static string loadText(string fileName)
         {
-            List<String> fileInfos = loadFileInfo(fileName);
+            List<String> lines = loadFileInfo(fileName);
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
-            for (int i = 0; i < fileInfos.Count; i++)
+            for (int i = 0; i < lines.Count; i++)
             {
                 // Lines are joined with no separator, and blank lines are already gone.
-                sb.Append(fileInfos[i].ToString());
+                sb.Append(lines[i]);
             }
             string content = sb.ToString();
             return content;
         }
         public static string loadTextWithRowSplit(String fileName)
         {
-            List<String> fileInfos = loadFileInfo(fileName);
+            List<String> lines = loadFileInfo(fileName);
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
-            for (int i = 0; i < fileInfos.Count; i++)
+            for (int i = 0; i < lines.Count; i++)
             {
                 // AppendLine uses Environment.NewLine, and the last line also ends with one.
-                sb.AppendLine(fileInfos[i].ToString());
+                sb.AppendLine(lines[i]);
             }
             string content = sb.ToString();
             return content;
@@ -256,12 +256,12 @@ namespace DllFile
 
         public static string loadTextWithRowSplit(String fileName, string encodeName)
         {
-            List<String> fileInfos = loadFileInfo(fileName, encodeName);
+            List<String> lines = loadFileInfo(fileName, encodeName);
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
-            for (int i = 0; i < fileInfos.Count; i++)
+            for (int i = 0; i < lines.Count; i++)
             {
                 // The line ending is written as "\r\n" here, and the last line also ends with one.
-                sb.Append(fileInfos[i].ToString() + "\r\n");
+                sb.Append(lines[i] + "\r\n");
             }
             string content = sb.ToString();
             return content;
@@ -289,32 +289,32 @@ namespace DllFile
                         done = true;
                         return dict;
                     }
-                    using (StreamReader sr2 = new StreamReader(fileName))
+                    using (StreamReader sr = new StreamReader(fileName))
                     {
-                        while (sr2.Peek() >= 0)
+                        while (sr.Peek() >= 0)
                         {
                             count++;
                             if (count % 10000 == 0)
                             {
                                 System.Console.Write(count / 10000 + " ");
                             }
-                            String line = sr2.ReadLine();
+                            String line = sr.ReadLine();
                             if (line != null && line != "")
                             {
 
-                                int cut1 = line.IndexOf(" ");
-                                if (cut1 < 0)
+                                int spaceIndex = line.IndexOf(" ");
+                                if (spaceIndex < 0)
                                     continue;
-                                string key = line.Substring(0, cut1);
+                                string key = line.Substring(0, spaceIndex);
                                 if (key.Length >= 2 && key.Length <= 3)
                                 {
-                                    String vals = line.Substring(cut1 + 1);
+                                    String vals = line.Substring(spaceIndex + 1);
                                     dict[key] = vals;
                                 }
                             }
 
                         }
-                        sr2.Close();
+                        sr.Close();
                     }
                     done = true;
                 }
@@ -342,30 +342,30 @@ namespace DllFile
         public static List<String> loadFileInfo(string fileName, string encodeName)
         {
             bool done = false;
-            List<string> dict = new List<string>();
-            System.Text.Encoding encode = System.Text.Encoding.GetEncoding(encodeName);
+            List<string> lines = new List<string>();
+            System.Text.Encoding encoding = System.Text.Encoding.GetEncoding(encodeName);
             while (!done)
             {
                 try
                 {
-                    dict.Clear();
+                    lines.Clear();
                     if (!checkFileExists(fileName))
                     {
                         done = true;
-                        return dict;
+                        return lines;
                     }
-                    using (StreamReader sr2 = new StreamReader(fileName, encode))
+                    using (StreamReader sr = new StreamReader(fileName, encoding))
                     {
-                        while (sr2.Peek() >= 0)
+                        while (sr.Peek() >= 0)
                         {
-                            String line = sr2.ReadLine();
+                            String line = sr.ReadLine();
                             if (line != null && line != "")
                             {
-                                dict.Add(line);
+                                lines.Add(line);
                             }
 
                         }
-                        sr2.Close();
+                        sr.Close();
                     }
                     done = true;
                 }
@@ -374,7 +374,7 @@ namespace DllFile
                     Console.WriteLine(ex.Message + ex.StackTrace + fileName);
                 }
             }
-            return dict;
+            return lines;
         }
 
         /// <summary>
@@ -384,32 +384,32 @@ namespace DllFile
         public static List<String> loadFileInfo(string fileName)
         {
             bool done = false;
-            List<string> dict = new List<string>();
+            List<string> lines = new List<string>();
             while (!done)
             {
                 try
                 {
                     // Cleared on every attempt so lines from a failed attempt are not kept.
-                    dict.Clear();
+                    lines.Clear();
                     if (!checkFileExists(fileName))
                     {
                         done = true;
-                        return dict;
+                        return lines;
                     }
-                    using (StreamReader sr2 = new StreamReader(fileName))
+                    using (StreamReader sr = new StreamReader(fileName))
                     {
-                        while (sr2.Peek() >= 0)
+                        while (sr.Peek() >= 0)
                         {
-                            String line = sr2.ReadLine();
+                            String line = sr.ReadLine();
                             // Blank lines are dropped, so indexes into the result count only non-empty
                             // lines.
                             if (line != null && line != "")
                             {
-                                dict.Add(line);
+                                lines.Add(line);
                             }
 
                         }
-                        sr2.Close();
+                        sr.Close();
                     }
                     done = true;
                 }
@@ -420,7 +420,7 @@ namespace DllFile
                     System.Threading.Thread.Sleep(10);
                 }
             }
-            return dict;
+            return lines;
         }
 
         public static void writeStringList(List<string> list, string fileName)
