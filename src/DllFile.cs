@@ -75,16 +75,14 @@ namespace DllFile
 
         public static System.IO.FileInfo getFileInfo(string fileName)
         {
-            FileInfo fileInfo = new FileInfo(fileName);
-            return fileInfo;
+            return new FileInfo(fileName);
         }
         public static int getFileLength(String fileName)
         {
             FileInfo fileInfo = new FileInfo(fileName);
             // Integer division runs before the +1, so the result is the whole kilobytes plus one
             // and is never below 1: 0 bytes gives 1, 1023 gives 1, 1024 gives 2, 2048 gives 3.
-            double length = fileInfo.Length / 1024 + 1;
-            return (int)length;
+            return (int)(fileInfo.Length / 1024 + 1);
         }
         public static int getFileBytes(String fileName)
         {
@@ -238,8 +236,7 @@ namespace DllFile
                 // Lines are joined with no separator, and blank lines are already gone.
                 sb.Append(lines[i]);
             }
-            string content = sb.ToString();
-            return content;
+            return sb.ToString();
         }
         public static string loadTextWithRowSplit(String fileName)
         {
@@ -250,8 +247,7 @@ namespace DllFile
                 // AppendLine uses Environment.NewLine, and the last line also ends with one.
                 sb.AppendLine(lines[i]);
             }
-            string content = sb.ToString();
-            return content;
+            return sb.ToString();
         }
 
         public static string loadTextWithRowSplit(String fileName, string encodeName)
@@ -263,8 +259,7 @@ namespace DllFile
                 // The line ending is written as "\r\n" here, and the last line also ends with one.
                 sb.Append(lines[i] + "\r\n");
             }
-            string content = sb.ToString();
-            return content;
+            return sb.ToString();
         }
         /// <summary>
         /// Builds a table from lines of the form "key rest". Only keys of 2 or 3 characters are
@@ -708,7 +703,7 @@ namespace DllFile
                         // list indexes.
                         if (list[i] != null)
                         {
-                            String line = list[i].ToString();
+                            String line = list[i];
                             SW.WriteLine(line);
                         }
                     }
