@@ -309,7 +309,6 @@ namespace DllFile
                             }
 
                         }
-                        sr.Close();
                     }
                     done = true;
                 }
@@ -360,7 +359,6 @@ namespace DllFile
                             }
 
                         }
-                        sr.Close();
                     }
                     done = true;
                 }
@@ -404,7 +402,6 @@ namespace DllFile
                             }
 
                         }
-                        sr.Close();
                     }
                     done = true;
                 }
